@@ -122,9 +122,8 @@ public class LineTracing : MonoBehaviour {
 	private Vector2 GetClosestVector(Vector3 pos) {
 		float closestDist = Mathf.Infinity;
 		int index = -1;
-		// The final vertex is never checked; index stays -1 only if there are fewer than two
-		// vertices.
-		for (int i = 0; i < lineVectors.Length - 1; i++) {
+		// index stays -1 only if there are no vertices.
+		for (int i = 0; i < lineVectors.Length; i++) {
 			float dist = (pos - lineVectors[i]).magnitude;
 			if (dist < closestDist) {
 				closestDist = dist;

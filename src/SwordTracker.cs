@@ -18,9 +18,8 @@ public class SwordTracker : MonoBehaviour {
 		// The pull grows with the square of distance, since the offset is multiplied by distance
 		// again.
 		vel += (pos - transform.position) * dist * distBasedMult;
-		// Compares squared speed to maxVel, so the cap applies at sqrt(maxVel) but clamps to a
-		// length of maxVel.
-		if (vel.sqrMagnitude > maxVel) {
+		// The speed is capped at maxVel.
+		if (vel.sqrMagnitude > maxVel * maxVel) {
 			vel = vel.normalized * maxVel;
 		}
 		transform.position += vel;
