@@ -138,5 +138,6 @@ namespace UnityEngine {
 	public static class Mathf {
 		public const float Infinity = float.PositiveInfinity;
 		public static int RoundToInt(float f) => (int)Math.Round(f);
+		public static float Pow(float f, float p) => MathF.Pow(f, p);
 	}
 }
