@@ -10,7 +10,7 @@ public class HealthyHeart : GrabObject
             transform.parent.position = GetCenterPos() + offSet;
             // A one-frame jump beyond positionChangeDiscardThreshold counts as a tracking glitch
             // and is undone.
-            if ((lastPosition - transform.position).magnitude > positionChangeDiscardThreshold)
+            if ((lastPosition - transform.parent.position).magnitude > positionChangeDiscardThreshold)
             {
                 Debug.Log("resetting");
                 transform.parent.position = lastPosition;

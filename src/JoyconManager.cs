@@ -25,6 +25,7 @@ public class JoyconManager : MonoBehaviour
     void Awake() {
         if (instance != null) {
             Destroy(gameObject);
+            return;
         }
         instance = this;
         j = new Joycon();
