@@ -15,8 +15,8 @@ public class SwordTracker : MonoBehaviour {
 		sword.position = pos;
 		pos.z = transform.position.z;
 		float dist = Vector3.Distance(pos, transform.position);
-		// The pull, the cap, the drag and the turn are per frame at 60 frames a second; frames scales them to
-		// this frame's length.
+		// The pull, the cap, the drag and the turn are per frame at 60 frames a second; frames
+		// scales them to this frame's length.
 		float frames = Time.deltaTime * 60;
 		// The pull grows with the square of distance, since the offset is multiplied by distance
 		// again.
