@@ -61,7 +61,7 @@ public class ScoreHolder : MonoBehaviour {
 			score += change;
 			// At 500 of 1000 health the wait is 0.5 * 1 + 0.2 = 0.7 seconds, so the heart speeds
 			// up as health drops.
-			heartBeatWait = ((float)score/(float)initScore) * heartBeatTime + .2f;
+			heartBeatWait = ((float)score/initScore) * heartBeatTime + .2f;
 			// Reaching 0.2 or less means health hit zero or below.
 			if (heartBeatWait <= .2f) {
 				Die();

@@ -28,7 +28,7 @@ public class SwordTracker : MonoBehaviour {
 		transform.position += vel * frames;
 		vel *= Mathf.Pow(drag, frames);
 		Vector3 lookTo = transform.position;
-		lookTo.z = initZ + (swordLookOffset);
+		lookTo.z = initZ + swordLookOffset;
 		sword.transform.LookAt(lookTo);
 		// This reduces to the direction of vel; zero velocity gives a zero vector.
 		Vector3 swordPlayerNoZ = (transform.position + vel - transform.position).normalized;
